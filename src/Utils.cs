@@ -105,7 +105,7 @@ namespace TalleZo
         /// UserAppDataPath ends in a version folder, so taking its parent gives every version of
         /// the app the same Pending and Logs folders.
         /// </summary>
-        private static string GetDataDirectory()
+        internal static string GetDataDirectory()
         {
             // Parent directory of the per-user application data path
             return Path.GetDirectoryName(Application.UserAppDataPath);
