@@ -431,7 +431,7 @@ namespace TalleZo
             Properties.Settings.Default.LoginMode = (int)LoginMode;
             Properties.Settings.Default.Save();
 
-            return false;
+            return true;
         }
 
         /// <summary>
