@@ -65,25 +65,25 @@ namespace TalleZo
             }
             else
             {
-                // buttonSend_Click stores this as an int. The saved action is restored only if its
-                // button is still visible under the current permissions.
+                // buttonSend_Click stores this as an int. The saved action is restored only if the
+                // current permissions still allow its button.
                 SelectedSendType = (SendTypeEnum)Properties.Settings.Default["LastSelectedSendType"];
                 switch (SelectedSendType)
                 {
                     case SendTypeEnum.AddItems:
-                        if (radioButtonAddItems.Visible) radioButtonAddItems.Checked = true;
+                        if (IsPermitted(radioButtonAddItems)) radioButtonAddItems.Checked = true;
                         break;
                     case SendTypeEnum.PlaceOrder:
-                        if (radioButtonPlaceOrder.Visible) radioButtonPlaceOrder.Checked = true;
+                        if (IsPermitted(radioButtonPlaceOrder)) radioButtonPlaceOrder.Checked = true;
                         break;
                     case SendTypeEnum.ReceiveItems:
-                        if (radioButtonReceiveItem.Visible) radioButtonReceiveItem.Checked = true;
+                        if (IsPermitted(radioButtonReceiveItem)) radioButtonReceiveItem.Checked = true;
                         break;
                     case SendTypeEnum.RemoveItems:
-                        if (radioButtonRemoveItems.Visible) radioButtonRemoveItems.Checked = true;
+                        if (IsPermitted(radioButtonRemoveItems)) radioButtonRemoveItems.Checked = true;
                         break;
                     case SendTypeEnum.SetQuantity:
-                        if (radioButtonSetQuantity.Visible) radioButtonSetQuantity.Checked = true;
+                        if (IsPermitted(radioButtonSetQuantity)) radioButtonSetQuantity.Checked = true;
                         break;
                 }
             }
@@ -109,25 +109,38 @@ namespace TalleZo
         }
 
         /// <summary>
-        /// If no visible button is checked, this checks the first visible one in panel order: place
-        /// order, remove, add, set quantity, receive. If no button is visible, nothing is checked.
+        /// If no permitted button is checked, this checks the first permitted one in panel order:
+        /// place order, remove, add, set quantity, receive. If none is permitted, nothing is checked.
         /// </summary>
         private void ForceOneSelection()
         {
             foreach (Control Child in flowLayoutPanelUpper.Controls)
             {
-                if (Child is RadioButton rb && rb.Visible && rb.Checked)
+                if (Child is RadioButton rb && IsPermitted(rb) && rb.Checked)
                     return;
             }
 
             foreach (Control Child in flowLayoutPanelUpper.Controls)
             {
-                if (Child is RadioButton rb && rb.Visible)
+                if (Child is RadioButton rb && IsPermitted(rb))
                 {
                     rb.Checked = true;
                     return;
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether the permissions mask allows this button. Load runs before the dialog is shown,
+        /// when no button reports Visible as true, so it asks this instead.
+        /// </summary>
+        private bool IsPermitted(RadioButton RadButton)
+        {
+            if (RadButton == radioButtonRemoveItems) return Permissions.HasFlag(PermissionsEnum.RemoveItems);
+            if (RadButton == radioButtonAddItems || RadButton == radioButtonSetQuantity)
+                return Permissions.HasFlag(PermissionsEnum.AddItemsSetQuantity);
+            if (RadButton == radioButtonPlaceOrder) return Permissions.HasFlag(PermissionsEnum.PlaceOrder);
+            return Permissions.HasFlag(PermissionsEnum.ReceiveItems);
         }
 
         private void SetRadioButtonImage(RadioButton RadButton, SendTypeEnum Selected)

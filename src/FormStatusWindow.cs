@@ -6,8 +6,8 @@ namespace TalleZo
 {
     /// <summary>
     /// Non-modal status window owned by the main form. A plain message has no OK button and is
-    /// hidden by CloseStatusWindow. A prompted message stays up until OK is pressed or the close is
-    /// forced with Override.
+    /// hidden by CloseStatusWindow. A prompted message stays up until OK is pressed, the close is
+    /// forced with Override, or a plain message replaces it.
     /// </summary>
     public class FormStatusWindow : Form
     {
@@ -97,13 +97,15 @@ namespace TalleZo
             {
                 // Enable the ok button to close this status window
                 buttonOK.Visible = true;
-                // Until the user presses OK, CloseStatusWindow calls without Override do nothing.
+                // Until the user presses OK or a plain message replaces this one, CloseStatusWindow
+                // calls without Override do nothing.
                 Wait = true;
             }
             else
             {
                 // hide the ok button
                 buttonOK.Visible = false;
+                Wait = false;
             }
         }
 

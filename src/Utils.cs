@@ -242,20 +242,21 @@ namespace TalleZo
         {
             try
             {
-                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-
-                if (autoStart)
+                using (RegistryKey regKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
                 {
-                    regKey.SetValue(Application.ProductName, Application.ExecutablePath);
-                }
-                else
-                {
-                    var list = regKey.GetValueNames();
-                    // DeleteValue without a second argument throws when the value is missing, so
-                    // it is only called once the name is found.
-                    if (Array.Exists(list, (name) => { return name == Application.ProductName; }))
+                    if (autoStart)
                     {
-                        regKey.DeleteValue(Application.ProductName);
+                        regKey.SetValue(Application.ProductName, Application.ExecutablePath);
+                    }
+                    else
+                    {
+                        var list = regKey.GetValueNames();
+                        // DeleteValue without a second argument throws when the value is missing, so
+                        // it is only called once the name is found.
+                        if (Array.Exists(list, (name) => { return name == Application.ProductName; }))
+                        {
+                            regKey.DeleteValue(Application.ProductName);
+                        }
                     }
                 }
             }
@@ -277,11 +278,13 @@ namespace TalleZo
             {
                 // Only the presence of the value is checked, not whether it points at the current
                 // executable; any failure reports false.
-                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-                var list = regKey.GetValueNames();
-                if (Array.Exists(list, (name) => { return name == Application.ProductName; }))
+                using (RegistryKey regKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run"))
                 {
-                    autoStart = true;
+                    var list = regKey.GetValueNames();
+                    if (Array.Exists(list, (name) => { return name == Application.ProductName; }))
+                    {
+                        autoStart = true;
+                    }
                 }
             }
             catch (Exception ex)

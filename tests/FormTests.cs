@@ -119,7 +119,7 @@ namespace TalleZo.Tests
         }
 
         [Test]
-        public void PromptedMessageStaysUpUntilOkOrOverride()
+        public void PromptedMessageStaysUpUntilOkOverrideOrPlainMessage()
         {
             using (FormMain Main = new FormMain())
             {
@@ -133,6 +133,11 @@ namespace TalleZo.Tests
 
                 Main.StatusWindow.SetMessage("Read this too", true);
                 Main.StatusWindow.CloseStatusWindow(true);
+                Assert.IsFalse(Main.StatusWindow.Visible);
+
+                Main.StatusWindow.SetMessage("Read this last", true);
+                Main.StatusWindow.SetMessage("Replaced without OK");
+                Main.StatusWindow.CloseStatusWindow();
                 Assert.IsFalse(Main.StatusWindow.Visible);
             }
         }
