@@ -149,12 +149,12 @@ namespace TalleZo
             Size TextSize = TextRenderer.MeasureText(MultipleLines, textBoxMultiMsg.Font);
 
             // The width divided by the textbox width (+1) is how many lines we'll have to have due to wrapping, multipy by textbox item height
-            int TwoLineAddtionalHeight = (TextSize.Width / textBoxMultiMsg.Width + 1) * textBoxMultiMsg.Height;
+            int TwoLineAdditionalHeight = (TextSize.Width / textBoxMultiMsg.Width + 1) * textBoxMultiMsg.Height;
 
             ParentWindow.LOG("Measuring text for message, TextSize: " + TextSize.ToString());
 
             // return the original text height plus the calculated extra line height delta
-            int Height = TextSize.Height + TwoLineAddtionalHeight;
+            int Height = TextSize.Height + TwoLineAdditionalHeight;
 
             // if the reported height is unreasonably high, limit it some
             if (Height > 500)

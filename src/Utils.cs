@@ -440,7 +440,7 @@ namespace TalleZo
         /// <summary>
         /// Retrieve the encrpted username and password
         /// </summary>
-        public static void RetrieveNameAndpassword(out string UserName, out string Password,
+        public static void RetrieveNameAndPassword(out string UserName, out string Password,
             out LoginModeEnum Mode)
         {
             UserName = Properties.Settings.Default.UserName;

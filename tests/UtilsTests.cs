@@ -130,7 +130,7 @@ namespace TalleZo.Tests
         public void LoginInfoIsSavedProtected()
         {
             Assert.IsTrue(Utils.SaveLoginInfo("bob", "pa55", LoginModeEnum.AutoLogin));
-            Utils.RetrieveNameAndpassword(out string Name, out string Password, out LoginModeEnum Mode);
+            Utils.RetrieveNameAndPassword(out string Name, out string Password, out LoginModeEnum Mode);
             Assert.AreEqual(new object[] { "bob", "pa55", LoginModeEnum.AutoLogin }, new object[] { Name, Password, Mode });
 
             Properties.Settings Fresh = new Properties.Settings();
