@@ -131,13 +131,13 @@ namespace TalleZo
                     break;
                 case SendTypeEnum.AddItems:
                     if (ExtraInfoExists)
-                        SetMessage(ExtraInfo.Trim() ?? "", true);
+                        SetMessage(ExtraInfo.Trim(), true);
                     else
                         SetMessage($"Items successfully added to inventory.  {ExtraInfo}", true);
                     break;
                 default:
                     if (ExtraInfoExists)
-                        SetMessage(ExtraInfo.Trim() ?? "", true);
+                        SetMessage(ExtraInfo.Trim(), true);
                     else
                         SetMessage($"Success.  {ExtraInfo}", true);
                     break;
